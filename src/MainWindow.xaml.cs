@@ -113,7 +113,8 @@ namespace VocMgr
         }
 
         /// <summary>
-        /// Resets all editable fields on the form to their initial values, and clears the lists.
+        /// Resets all editable fields on the form to their initial values, clears the lists and
+        /// returns the form to add mode.
         /// </summary>
         private void ResetAllFields()
         {
@@ -127,6 +128,7 @@ namespace VocMgr
             this.txtTransExtend.Clear();
             this.txtTransReplace.Clear();
             this.txtTransTranslation.Clear();
+            ChangeMode(null);
         }
         private void ResetWordfields()
         {
@@ -224,6 +226,7 @@ namespace VocMgr
                     {
                         MessageBox.Show(string.Format("Failed to open file. Error: {0}", err), "Failed to open file.", MessageBoxButton.OK, MessageBoxImage.Error);
                         this.ResetAllFields();
+                        SavePath = null;
                     }
 
                 }
@@ -233,7 +236,14 @@ namespace VocMgr
         {
             if (SavePath != null)
             {
-                this.Save(SavePath);
+                try
+                {
+                    this.Save(SavePath);
+                }
+                catch (Exception err)
+                {
+                    MessageBox.Show(string.Format("Save failed!. Error: {0}", err), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
             }
             else
             {
@@ -598,6 +608,8 @@ namespace VocMgr
 
         private void btnAddTranslation_Click(object sender, RoutedEventArgs e)
         {
+            // An empty translation box adds nothing.
+            if (txtTransTranslation.Text == string.Empty) return;
             WordTranslation word = new WordTranslation()
             {
                 Translation = txtTransTranslation.Text
@@ -654,6 +666,7 @@ namespace VocMgr
             if (e.Key == Key.Delete && lbox.SelectedIndex != -1)
             {
                 int olsel = lbox.SelectedIndex;
+                if (lbox.SelectedItem == EditWord) ChangeMode(null);
                 lbox.Items.RemoveAt(olsel);
                 // After a delete, the same index stays selected. If the last item was removed, the
                 // new last item is selected instead: deleting index 4 of 5 selects index 3.
@@ -683,6 +696,13 @@ namespace VocMgr
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // Same rule as New and Open: confirmation is asked only when there are words and they
+            // are unsaved.
+            if (this.lstWordsInVoc.Items.Count != 0 && !IsSaved && MessageBox.Show("Are you sure? The current loaded vocabulary (if any) will be lost. You might want to save it (if not already)", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+            {
+                e.Cancel = true;
+                return;
+            }
             if (LicenseWindowIsShown)
             {
                 // The open licence window is closed along with the main one. Under WPF's default
@@ -701,7 +721,7 @@ namespace VocMgr
             if (WordSanityChecks(false))
             {
                 // Checks run first with no auto-add. btnAddNewWord_Click then checks again, and by
-                // that point the list holds the translation just added.
+                // that point the list holds the translation just added, if one was typed.
                 btnAddTranslation_Click(null, null);
                 btnAddNewWord_Click(null, null);
             }
@@ -747,6 +767,7 @@ namespace VocMgr
                 this.lstWordsInVoc.Items.Insert(old - 1, woord);
                 // The moved item is selected again so repeated clicks keep moving the same word.
                 this.lstWordsInVoc.SelectedIndex = old - 1;
+                IsSaved = false;
             }
         }
 
@@ -761,6 +782,7 @@ namespace VocMgr
                 this.lstWordsInVoc.Items.RemoveAt(old);
                 this.lstWordsInVoc.Items.Insert(old + 1, woord);
                 this.lstWordsInVoc.SelectedIndex = old + 1;
+                IsSaved = false;
             }
         }
 
