@@ -375,9 +375,7 @@ namespace VocMgr
                 return false;
             }
 
-            XDeclaration xD = new XDeclaration("1.0", "UTF-8", "yes");
-
-            XDocument xdocument = new XDocument(xD,
+            XDocument xdocument = new XDocument(new XDeclaration("1.0", "UTF-8", "yes"),
                 new XElement("Root"));
             XElement Info = new XElement("Info");
             Info.Add(new XElement("Title", txtTitle.Text));
@@ -523,12 +521,8 @@ namespace VocMgr
                     ImageList.Add(str);
                 }
 
-                string item = this.txtNewWordRomaji.Text;
-                // This split uses the same separator as RomajiSplitSep, so "KA;WA;I" gives three
-                // characters.
-                string[] array = this.txtRomajiSplitted.Text.Split(new char[] { ';' });
-
-                Word2 word = new Word2(item, new List<string>(array), this.cboAlphabet.Text, TrList, ImageList, this.txtNewWordExtraInfo.Text);
+                // "KA;WA;I" splits into three characters.
+                Word2 word = new Word2(this.txtNewWordRomaji.Text, new List<string>(this.txtRomajiSplitted.Text.Split(RomajiSplitSep)), this.cboAlphabet.Text, TrList, ImageList, this.txtNewWordExtraInfo.Text);
                 if (EditWord == null)
                 {
                     this.lstWordsInVoc.Items.Add(word);
