@@ -181,14 +181,14 @@ namespace VocMgr
             // unsaved.
             if (this.lstWordsInVoc.Items.Count == 0 || IsSaved || MessageBox.Show("Are you sure? The current loaded vocabulary (if any) will be lost. You might want to save it (if not already)", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
             {
-                OpenFileDialog OpenFileDialog = new OpenFileDialog();
-                OpenFileDialog.Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*";
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*";
                 string defpath = Directory.GetCurrentDirectory() + "/Data/Vocabulary/XML";
                 if (Directory.Exists(defpath))
                 {
-                    OpenFileDialog.InitialDirectory = defpath;
+                    dialog.InitialDirectory = defpath;
                 }
-                bool? result = OpenFileDialog.ShowDialog();
+                bool? result = dialog.ShowDialog();
 
                 if (result != null && result == true)
                 {
@@ -200,7 +200,7 @@ namespace VocMgr
                         settings.DtdProcessing = DtdProcessing.Prohibit;
                         settings.XmlResolver = null;
                         XDocument doc;
-                        using (XmlReader reader = XmlReader.Create(OpenFileDialog.FileName, settings))
+                        using (XmlReader reader = XmlReader.Create(dialog.FileName, settings))
                         {
                             doc = XDocument.Load(reader, LoadOptions.PreserveWhitespace);
                         }
@@ -215,7 +215,7 @@ namespace VocMgr
 
                             this.lstWordsInVoc.Items.Add(Word2.FromXML(wordnode));
                         }
-                        SavePath = OpenFileDialog.FileName;
+                        SavePath = dialog.FileName;
                         this.UpdateWordCnt();
                         CheckDuplicates();
                         // This must come after the title is filled in. Setting txtTitle.Text
@@ -491,9 +491,9 @@ namespace VocMgr
             StringBuilder str = new StringBuilder();
             if (DuplicateWords.Count > 0)
             {
-                foreach (string str2 in DuplicateWords)
+                foreach (string duplicate in DuplicateWords)
                 {
-                    str.Append(str2);
+                    str.Append(duplicate);
                     str.Append(Environment.NewLine);
                 }
 
@@ -553,10 +553,10 @@ namespace VocMgr
 
         private void btnDebug_Click(object sender, RoutedEventArgs e)
         {
-            List<string> Collections = Utils.SplitIntoRomajiCharacters("chiisai desu");
+            List<string> characters = Utils.SplitIntoRomajiCharacters("chiisai desu");
             string str = string.Empty;
 
-            foreach (string item in Collections)
+            foreach (string item in characters)
             {
                 str = str + " " + item;
             }
@@ -568,12 +568,12 @@ namespace VocMgr
 
             if (txtNewWordRomaji.Text != string.Empty)
             {
-                List<string> Collections = Utils.SplitIntoRomajiCharacters(this.txtNewWordRomaji.Text);
+                List<string> characters = Utils.SplitIntoRomajiCharacters(this.txtNewWordRomaji.Text);
                 // If the splitter returns null, the current split text is left as it is.
-                if (Collections == null) return;
+                if (characters == null) return;
 
                 this.txtRomajiSplitted.Clear();
-                foreach (string item in Collections)
+                foreach (string item in characters)
                 {
 
 
