@@ -36,12 +36,12 @@ namespace VocMgr
                 if (value)
                 {
                     this.lblSaveStatus.Content = "Saved";
-                    this.lblSaveStatus.Foreground = System.Windows.Media.Brushes.Green;
+                    this.lblSaveStatus.Foreground = Brushes.Green;
                 }
                 else
                 {
                     this.lblSaveStatus.Content = "Unsaved";
-                    this.lblSaveStatus.Foreground = System.Windows.Media.Brushes.Red;
+                    this.lblSaveStatus.Foreground = Brushes.Red;
                 }
             }
         }
@@ -90,7 +90,7 @@ namespace VocMgr
             this.LicenseWindow.Show();
             this.LicenseWindow.Closed += LicenseWindow_Closed;
 
-            Version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+            Version = Assembly.GetExecutingAssembly().GetName().Version;
             lblVocMgrVersion.Content = this.Version.ToString();
 
             // A fresh window starts unsaved, so closing or opening a file asks for confirmation
@@ -190,7 +190,7 @@ namespace VocMgr
                 }
                 bool? result = dialog.ShowDialog();
 
-                if (result != null && result == true)
+                if (result == true)
                 {
                     try
                     {
@@ -261,7 +261,7 @@ namespace VocMgr
             }
             catch { }
             bool? result = dialog.ShowDialog();
-            if (result != null && result == true)
+            if (result == true)
             {
                 try
                 {
@@ -486,7 +486,7 @@ namespace VocMgr
             }
             return false;
         }
-        private void lblDuplicatesDetected_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void lblDuplicatesDetected_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             StringBuilder str = new StringBuilder();
             if (DuplicateWords.Count > 0)
@@ -502,7 +502,7 @@ namespace VocMgr
             {
                 str.Append("There are currently no duplicate words.");
             }
-            System.Windows.MessageBox.Show(str.ToString(), "List of duplicates", System.Windows.MessageBoxButton.OK, MessageBoxImage.Information);
+            MessageBox.Show(str.ToString(), "List of duplicates", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         private void btnAddNewWord_Click(object sender, RoutedEventArgs e)
@@ -635,7 +635,7 @@ namespace VocMgr
                 ofd.InitialDirectory = defpath;
             }
             bool? result = ofd.ShowDialog();
-            if (result != null && result == true)
+            if (result == true)
             {
                 foreach (string file in ofd.FileNames)
                 {
