@@ -37,12 +37,12 @@ namespace VocMgr
       var dlgOpen = new OpenFileDialog();
       dlgOpen.Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*";
       // The initial folder is only set when Licenses exists under the current directory.
-      var path = System.IO.Directory.GetCurrentDirectory() + "/Licenses/";
+      var path = Directory.GetCurrentDirectory() + "/Licenses/";
       if( Directory.Exists( path ) )
         dlgOpen.InitialDirectory = path;
 
-      var iResult = dlgOpen.ShowDialog();
-      if( iResult == true )
+      var result = dlgOpen.ShowDialog();
+      if( result == true )
       {
         try
         {
@@ -82,7 +82,7 @@ namespace VocMgr
       try
       {
         File.WriteAllText( this.Path, this.txtVocLicenses.Text );
-        MessageBox.Show( string.Format( "Save succesful." ), "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk );
+        MessageBox.Show( "Save succesful.", "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk );
       }
       catch( System.Exception ex )
       {
@@ -93,21 +93,21 @@ namespace VocMgr
 
     private void SaveAs_Click( object sender, RoutedEventArgs e )
     {
-      var dlgOpen = new SaveFileDialog();
-      dlgOpen.Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*";
+      var dlgSave = new SaveFileDialog();
+      dlgSave.Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*";
       // Setting InitialDirectory is wrapped in try so a problem with that folder does not stop the
       // dialog.
-      try { dlgOpen.InitialDirectory = System.IO.Directory.GetCurrentDirectory() + "/Licenses/"; }
+      try { dlgSave.InitialDirectory = Directory.GetCurrentDirectory() + "/Licenses/"; }
       catch { }
-      var iResult = dlgOpen.ShowDialog();
-      if( iResult == true )
+      var result = dlgSave.ShowDialog();
+      if( result == true )
       {
         try
         {
-          File.WriteAllText( dlgOpen.FileName, this.txtVocLicenses.Text );
-          MessageBox.Show( string.Format( "Save succesful." ), "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk );
+          File.WriteAllText( dlgSave.FileName, this.txtVocLicenses.Text );
+          MessageBox.Show( "Save succesful.", "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk );
           // The path and title change only after the write succeeds.
-          this.Path = dlgOpen.FileName;
+          this.Path = dlgSave.FileName;
         }
         catch( System.Exception ex )
         {
