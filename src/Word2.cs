@@ -64,13 +64,13 @@ namespace VocMgr
       {
         r.RomajiSplitted.Add( chr.Value );
       }
-      foreach( XElement chr in wordNode.Element( "Translations" ).Elements( "Translation" ) )
+      foreach( XElement translationNode in wordNode.Element( "Translations" ).Elements( "Translation" ) )
       {
-        r.Translations.Add( WordTranslation.FromXML( chr ) );
+        r.Translations.Add( WordTranslation.FromXML( translationNode ) );
       }
-      foreach( XElement chr in wordNode.Element( "CorrectImages" ).Elements( "Image" ) )
+      foreach( XElement imageNode in wordNode.Element( "CorrectImages" ).Elements( "Image" ) )
       {
-        r.ImageFiles.Add( chr.Value );
+        r.ImageFiles.Add( imageNode.Value );
       }
       if( wordNode.Element( "ExtraInfo" ) != null )
       { r.ExtraInfo = wordNode.Element( "ExtraInfo" ).Value; }
