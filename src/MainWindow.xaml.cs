@@ -159,11 +159,19 @@ namespace VocMgr
             }
         }
 
+        /// <summary>
+        /// True when the loaded words may be discarded. Confirmation is asked only when there are
+        /// words and they are unsaved.
+        /// </summary>
+        private bool MayDiscardWords()
+        {
+            return this.lstWordsInVoc.Items.Count == 0 || IsSaved || MessageBox.Show("Are you sure? The current loaded vocabulary (if any) will be lost. You might want to save it (if not already)", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes;
+        }
+
         private void New_Click(object sender, RoutedEventArgs e)
         {
 
-            // Confirmation is asked only when there are words and they are unsaved.
-            if (this.lstWordsInVoc.Items.Count == 0 || IsSaved || MessageBox.Show("Are you sure? The current loaded vocabulary (if any) will be lost. You might want to save it (if not already)", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+            if (MayDiscardWords())
             {
                 SavePath = null;
                 this.ResetAllFields();
@@ -177,9 +185,7 @@ namespace VocMgr
         }
         private void Open_Click(object sender, RoutedEventArgs e)
         {
-            // Same rule as New: confirmation is asked only when there are words and they are
-            // unsaved.
-            if (this.lstWordsInVoc.Items.Count == 0 || IsSaved || MessageBox.Show("Are you sure? The current loaded vocabulary (if any) will be lost. You might want to save it (if not already)", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+            if (MayDiscardWords())
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 dialog.Filter = "XML Files (*.xml)|*.xml|All Files (*.*)|*.*";
@@ -690,9 +696,7 @@ namespace VocMgr
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Same rule as New and Open: confirmation is asked only when there are words and they
-            // are unsaved.
-            if (this.lstWordsInVoc.Items.Count != 0 && !IsSaved && MessageBox.Show("Are you sure? The current loaded vocabulary (if any) will be lost. You might want to save it (if not already)", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+            if (!MayDiscardWords())
             {
                 e.Cancel = true;
                 return;
